@@ -33,7 +33,7 @@ public static class DESEncryption
 			{
 				byte[] fromEncryptArray = new byte[toEncryptArray.Length];
 				
-				cStream.Read(fromEncryptArray, 0, fromEncryptArray.Length);
+				cStream.ReadAtLeast(fromEncryptArray, fromEncryptArray.Length, false);
 				
 				return Encoding.UTF8.GetString(fromEncryptArray).Trim("\0".ToCharArray());
 			}

@@ -1,0 +1,48 @@
+// Stand-in for the games sign-in and leaderboard service (GooglePlayGames): a local player is signed in
+// at once, each leaderboard keeps its best score in memory, and its screens are printed.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform : ISocialPlatform, ILocalUser
+    {
+        public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+        readonly Dictionary<string, long> boards = new Dictionary<string, long>();
+
+        public static PlayGamesPlatform Activate()
+        {
+            Social.Active = Instance;
+            return Instance;
+        }
+
+        public ILocalUser localUser => this;
+
+        public void Authenticate(Action<bool> callback)
+        {
+            Console.WriteLine("games service: local player signed in");
+            callback(true);
+        }
+
+        public void ReportScore(long score, string board, Action<bool> callback)
+        {
+            boards[board] = Math.Max(score, Best(board));
+            callback(true);
+        }
+
+        long Best(string board) => boards.TryGetValue(board, out long best) ? best : 0;
+
+        public void ShowLeaderboardUI()
+        {
+            foreach (string board in boards.Keys)
+            {
+                ShowLeaderboardUI(board);
+            }
+        }
+
+        public void ShowLeaderboardUI(string board) => Console.WriteLine("leaderboard " + board + ": best " + Best(board));
+        public void ShowAchievementsUI() => Console.WriteLine("achievements: none");
+    }
+}
