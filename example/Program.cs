@@ -87,7 +87,7 @@ public static class Program
         }
         foreach (BugDeadController dead in Object.FindObjectsOfType<BugDeadController>())
         {
-            Console.WriteLine("dead bug at " + OnScreen(dead.transform) + ", depth " + (-dead.transform.position.y).ToString("0.00"));
+            Console.WriteLine("dead bug at " + OnScreen(dead.transform) + ", height " + dead.transform.position.y.ToString("0.00"));
         }
         foreach (BlotController blot in Object.FindObjectsOfType<BlotController>())
         {

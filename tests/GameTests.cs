@@ -149,7 +149,7 @@ public class GameTests
         Play(0);
         Until(() => Bugs(BugController.BugType_t.COCKROACH).Length > 0);
         Tap(Bugs(BugController.BugType_t.COCKROACH)[0].transform.position);
-        Assert.Contains("depth 0.50", Run("wait 1", "look"));
+        Assert.Contains("height -0.50", Run("wait 1", "look"));
         string sunk = Run("wait 2", "look");
         Assert.Contains("size 0.50", sunk);
         Assert.DoesNotContain("dead bug", sunk);
