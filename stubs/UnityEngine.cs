@@ -76,7 +76,6 @@ namespace UnityEngine
             Host.Objects.Add(this);
         }
 
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => active = value;
 
@@ -234,8 +233,7 @@ namespace UnityEngine
 
         public void Play(string name)
         {
-            // Nothing is drawn: the clip is only looked up.
-            states.First(s => s.name == name);
+            // Nothing is drawn.
         }
     }
 
