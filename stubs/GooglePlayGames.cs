@@ -1,5 +1,5 @@
 // Stand-in for the games sign-in and leaderboard service (GooglePlayGames): a local player is signed in
-// at once, each leaderboard keeps its best score in memory, and its screens are printed.
+// on the next frame, each leaderboard keeps its best score in memory, and what it is sent or asked to show is printed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,12 +22,16 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            Console.WriteLine("games service: local player signed in");
-            callback(true);
+            Host.Later.Add(() =>
+            {
+                Console.WriteLine("games service: local player signed in");
+                callback(true);
+            });
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
+            Console.WriteLine("leaderboard " + board + ": " + score + " posted");
             boards[board] = Math.Max(score, Best(board));
             callback(true);
         }

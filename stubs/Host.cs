@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static List<Coroutine> Coroutines = new List<Coroutine>();
         internal static List<GameObject> Destroying = new List<GameObject>();
         internal static int LoadingScene = -1;
+        internal static List<Action> Later = new List<Action>();
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int frameCount;
@@ -28,6 +29,7 @@ namespace UnityEngine
             }
             Coroutines.Clear();
             Destroying.Clear();
+            Later.Clear();
             contacts.Clear();
             Scenes.Clear();
             Quit = false;
@@ -62,6 +64,9 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time = ++frameCount * Time.deltaTime;
+            Action[] later = Later.ToArray();
+            Later.Clear();
+            Array.ForEach(later, a => a());
             List<MonoBehaviour> live = Object.FindObjectsOfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour b in live.Where(b => !b.awoken))
             {

@@ -163,13 +163,13 @@ public class GameTests
         Until(() => Bugs(BugController.BugType_t.COCKROACH).Length > 0);
         Tap(Bugs(BugController.BugType_t.COCKROACH)[0].transform.position);
         Until(() => Run("look").Contains("press tap for restart"));
-        string over = Run("wait 1", "look", "click LeaderboardButton");
+        string over = Run("wait 1", "look");
         Assert.Contains("sound: GameOver", output.ToString());
         Assert.Contains("ad: interstitial", output.ToString());
         Assert.Contains("text: game over", over);
         Assert.Contains("text: games played: 1", over);
         Assert.Contains("text: best score: 1", over);
-        Assert.Contains("leaderboard LEADERBOARD_ID: best 1", over);
+        Assert.Contains("leaderboard LEADERBOARD_ID: 1 posted", output.ToString());
 
         string title = Run("tap 0 0", "wait 2", "look");
         Assert.Contains("text: press tap for start", title);
@@ -191,7 +191,9 @@ public class GameTests
         SecurePlayerPrefs.SetString("PlayerSaves", "1000 1000");
         SecurePlayerPrefs.Save();
         Program.Start();
-        Assert.Contains("text: best score: 1000", Run("wait 1", "look"));
+        string title = Run("wait 1", "look");
+        Assert.Contains("text: best score: 1000", title);
+        Assert.Contains("leaderboard LEADERBOARD_ID: 1000 posted", title);
 
         File.WriteAllLines("PlayerPrefs.txt", File.ReadAllLines("PlayerPrefs.txt").Select(l => l.Insert(l.IndexOf('\t') + 1, "A")));
         Program.Start();
