@@ -54,11 +54,10 @@ public class GameTests
         GameManager.Instance.LedybugSpawnProbability = ladybugProbability;
     }
 
-    string GameOver()
+    string KillCockroach()
     {
-        Play(0);
-        Until(() => Run("look").Contains("press tap for restart"));
-        return Run("wait 1", "look");
+        Until(() => Bugs(BugController.BugType_t.COCKROACH).Length > 0);
+        return Tap(Bugs(BugController.BugType_t.COCKROACH)[0].transform.position);
     }
 
     [Fact]
@@ -107,8 +106,7 @@ public class GameTests
     public void TapKillsCockroachForScoreAndLadybugCostsPower()
     {
         Play(0);
-        Until(() => Bugs(BugController.BugType_t.COCKROACH).Length > 0);
-        string kill = Tap(Bugs(BugController.BugType_t.COCKROACH)[0].transform.position);
+        string kill = KillCockroach();
         Assert.Equal(1, GameManager.Instance.Score);
         Assert.Contains("dead bug at", kill);
 
@@ -147,8 +145,7 @@ public class GameTests
     public void DeadBugSinksAndBlotEvaporates()
     {
         Play(0);
-        Until(() => Bugs(BugController.BugType_t.COCKROACH).Length > 0);
-        Tap(Bugs(BugController.BugType_t.COCKROACH)[0].transform.position);
+        KillCockroach();
         Assert.Contains("height -0.50", Run("wait 1", "look"));
         string sunk = Run("wait 2", "look");
         Assert.Contains("size 0.50", sunk);
@@ -160,8 +157,7 @@ public class GameTests
     public void GameOverSavesPostsShowsAdAndRestarts()
     {
         Play(0);
-        Until(() => Bugs(BugController.BugType_t.COCKROACH).Length > 0);
-        Tap(Bugs(BugController.BugType_t.COCKROACH)[0].transform.position);
+        KillCockroach();
         Until(() => Run("look").Contains("press tap for restart"));
         string over = Run("wait 1", "look");
         Assert.Contains("sound: GameOver", output.ToString());
@@ -180,7 +176,8 @@ public class GameTests
     [Fact]
     public void SavesOutliveTheProgram()
     {
-        GameOver();
+        Play(0);
+        Until(() => Run("look").Contains("press tap for restart"));
         Program.Start();
         Assert.Contains("text: games played: 1", Run("wait 1", "look"));
     }
