@@ -35,6 +35,11 @@ public class AdmobManager : MonoBehaviour {
             return;
         }
 
+        if (Interstitial != null)
+        {
+            Interstitial.Destroy();
+        }
+
         string adUnitId = "ca-app-pub-0000000000000000/0000000000";
         Interstitial = new InterstitialAd(adUnitId);
 

@@ -1,5 +1,5 @@
 // Stand-in for the ad service (GoogleMobileAds.Api): an interstitial loads at once, and showing it
-// prints that it is shown, opens and closes it, and uses it up.
+// prints that it is shown, opens and closes it, and uses it up; destroying it prints so.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -58,6 +58,12 @@ namespace GoogleMobileAds.Api
             loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            Console.WriteLine("ad: interstitial " + adUnitId + " destroyed");
+            loaded = false;
         }
     }
 }

@@ -171,6 +171,7 @@ public class GameTests
         Assert.Contains("text: press tap for start", title);
         Assert.Contains("text: games played: 1", title);
         Assert.Contains("text: best score: 1", title);
+        Assert.Contains("ad: interstitial ca-app-pub-0000000000000000/0000000000 destroyed", title);
     }
 
     [Fact]
