@@ -1,5 +1,4 @@
 using UnityEngine;
-using TooltipAttribute = UnityEngine.TooltipAttribute;
 
 public class GooglePlayManager : MonoBehaviour
 {
