@@ -24,18 +24,18 @@ public static class DESEncryption
 	
 	public static string Decrypt(string cipherText, byte[] key, byte[] iv)
 	{
-		byte[] toEncryptArray = Convert.FromBase64String(cipherText);
+		byte[] toDecryptArray = Convert.FromBase64String(cipherText);
 		DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
 		
-		using (MemoryStream mStream = new MemoryStream(toEncryptArray))
+		using (MemoryStream mStream = new MemoryStream(toDecryptArray))
 		{
 			using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateDecryptor(key, iv), CryptoStreamMode.Read))
 			{
-				byte[] fromEncryptArray = new byte[toEncryptArray.Length];
+				byte[] decryptedArray = new byte[toDecryptArray.Length];
 				
-				cStream.ReadAtLeast(fromEncryptArray, fromEncryptArray.Length, false);
+				cStream.ReadAtLeast(decryptedArray, decryptedArray.Length, false);
 				
-				return Encoding.UTF8.GetString(fromEncryptArray).Trim("\0".ToCharArray());
+				return Encoding.UTF8.GetString(decryptedArray).Trim("\0".ToCharArray());
 			}
 		}
 	}

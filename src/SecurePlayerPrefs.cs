@@ -5,7 +5,7 @@ using System.Text;
 
 public static class SecurePlayerPrefs
 {
-	#region Priavte Members
+	#region Private Members
 	private static byte[] Key = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
 	private static byte[] IV = { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18 };
 	private static string SecretKey = "CHANGE_ME_SECRET";
@@ -46,9 +46,9 @@ public static class SecurePlayerPrefs
 		
 		string md5EncValue = GenerateMD5(encryptedValue + SecretKey);
 		
-		string retreivedEncryptedValue = PlayerPrefs.GetString(md5KeyChecksum);
+		string retrievedChecksum = PlayerPrefs.GetString(md5KeyChecksum);
 		
-		if(!md5EncValue.Equals(retreivedEncryptedValue))
+		if(!md5EncValue.Equals(retrievedChecksum))
 			return defaultValue;
 		
 		return DESEncryption.Decrypt(encryptedValue, Key, IV);
